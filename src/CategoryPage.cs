@@ -7,6 +7,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
 	public partial class CategoryPage : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedContentModel, ICategoryPageSettings
 	{
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		public new const string ModelTypeAlias = "categoryPage";
+
 		/// <summary>
 		/// Static getter for model type
 		/// </summary>
@@ -24,6 +27,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Show in navigation: Determines whether this page should be showin in the navigation menu or not.

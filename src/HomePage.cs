@@ -16,6 +16,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
 	public partial class HomePage : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedContentModel
 	{
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		public new const string ModelTypeAlias = "homePage";
+
 		/// <summary>
 		/// Static getter for model type
 		/// </summary>
@@ -33,6 +36,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Main navigation items (Content Picker): Select all pages that will be shown in the main navigation.

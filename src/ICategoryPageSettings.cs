@@ -19,7 +19,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	///	CategoryPage-Settings (Design)
 	///</summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
-	public interface ICategoryPageSettings
+	public interface ICategoryPageSettings : IPublishedElement
 	{
 		/// <summary>Show in navigation: Determines whether this page should be showin in the navigation menu or not.</summary>
 		bool ShowInNavigation { get; }

@@ -16,7 +16,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 {
 	/// <summary>Content Page Menu Settings</summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
-	public interface IContentPageMenuSettings
+	public interface IContentPageMenuSettings : IPublishedElement
 	{
 		/// <summary>Label style: Select the background color and text color of the text content menu and cards.&lt;br /&gt; Please note, that the available label styles depend on the amount of cards in the text content.</summary>
 		string? LabelStyle { get; }

@@ -23,6 +23,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 {
 	/// <summary>link</summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "8.9.27.54")]
+	[PublishedModel("link")]
 	public class LinkItem : PublishedElementModel
 	{
 		// helpers

@@ -28,46 +28,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	/// <summary>A generated model content type.</summary>
 	public partial class Member : PublishedContentModel
 	{
-		#pragma warning disable 0109 // new is redundant
-
-		#region Model
-
-		/// <summary>
-		/// Static getter for model
-		/// </summary>
-		public new static IPublishedContentType GetModelContentType(IPublishedSnapshotAccessor publishedSnapshotAccessor) =>
-			PublishedModelUtility.GetModelContentType(publishedSnapshotAccessor, PublishedItemType.Member, ModelTypeAlias);
-
-		/// <summary>
-		/// Gets the model property type.
-		/// </summary>
-		public new static IPublishedPropertyType GetModelPropertyType<TValue>(IPublishedSnapshotAccessor publishedSnapshotAccessor, Expression<Func<Member, TValue>> selector) =>
-			PublishedModelUtility.GetModelPropertyType<Member, TValue>(GetModelContentType(publishedSnapshotAccessor), selector);
-
-		#endregion
-
-		#region Constructor
-
-		/// <summary>
-		/// Constructor
-		/// </summary>
-		/// <param name="publishedValueFallback">A fallback methods.</param>
-		public Member(IPublishedContent content, IPublishedValueFallback publishedValueFallback)
-			: base(content, publishedValueFallback)
-		{
-			_publishedValueFallback = publishedValueFallback;
-		}
-
-		#endregion
-
 		#region Properties
-
-		///<summary>
-		/// Member Comments: A comment about the member
-		///</summary>
-		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
-		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
-		public virtual string UmbracoMemberComments => this.Value<string>(_publishedValueFallback, "umbracoMemberComments");
 
 		///<summary>
 		/// Password retrieval answer: The answer to the users question regarding password retrieval

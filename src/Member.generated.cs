@@ -13,6 +13,15 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.Reflection.ObfuscationAttribute(Exclude=true, ApplyToMembers=true)]
 	public partial class Member : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedContentModel
 	{
+		#pragma warning disable 0109 // new is redundant
+		/// <summary>ModelTypeAlias</summary>
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "18.0.0.0")]
+		public new const string ModelTypeAlias = "Member";
+
+		/// <summary>ModelItemType</summary>
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "18.0.0.0")]
+		public new const global::Umbraco.Cms.Core.Models.PublishedContent.PublishedItemType ModelItemType = global::Umbraco.Cms.Core.Models.PublishedContent.PublishedItemType.Member;
+
 		/// <summary>GetModelContentType</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "18.0.0.0")]
 		public static new global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedContentType GetModelContentType(global::Umbraco.Cms.Core.PublishedCache.IPublishedSnapshotAccessor publishedSnapshotAccessor)
@@ -30,6 +39,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Umbraco-member-comments

@@ -7,6 +7,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
 	public partial class MensaPresentorPage : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedContentModel, IContentPageMenuSettings
 	{
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		public new const string ModelTypeAlias = "mensaPresentorPage";
+
 		/// <summary>
 		/// Static getter for model type
 		/// </summary>
@@ -24,6 +27,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Label style: Select the background color and text color of the text content menu and cards.&lt;br /&gt; Please note, that the available label styles depend on the amount of cards in the text content.

@@ -34,6 +34,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 
 		#region Model
 
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		public new const string ModelTypeAlias = "repeatingEvents";
+
 		/// <summary>
 		/// Static getter for model
 		/// </summary>
@@ -59,6 +62,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private IPublishedValueFallback _publishedValueFallback;
 
 		#endregion
 

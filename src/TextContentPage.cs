@@ -7,6 +7,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
 	public partial class TextContentPage : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedContentModel, IContentPageMenuSettings
 	{
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		public new const string ModelTypeAlias = "textContentPage";
+
 		/// <summary>
 		/// Static getter for model type
 		/// </summary>
@@ -24,6 +27,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Rich content: Insert text, images and videos for the content of this page.

@@ -9,6 +9,9 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
 	public partial class UmbBlockGridDemoHeadlineBlock : global::Umbraco.Cms.Core.Models.PublishedContent.PublishedElementModel
 	{
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		public new const string ModelTypeAlias = "umbBlockGridDemoHeadlineBlock";
+
 		/// <summary>
 		/// Static getter for model type
 		/// </summary>
@@ -26,6 +29,8 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		{
 			_publishedValueFallback = publishedValueFallback;
 		}
+
+		private global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedValueFallback _publishedValueFallback;
 
 		///<summary>
 		/// Headline: This is a headline made with a block grid...
