@@ -34,6 +34,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Show in navigation: Determines whether this page should be showin in the navigation menu or not.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("showInNavigation")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual bool ShowInNavigation => global::Umbraco.Cms.Web.Common.PublishedModels.CategoryPageSettings.GetShowInNavigation(this, _publishedValueFallback);
 	}

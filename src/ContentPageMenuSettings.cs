@@ -34,6 +34,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Label style: Select the background color and text color of the text content menu and cards.&lt;br /&gt; Please note, that the available label styles depend on the amount of cards in the text content.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("labelStyle")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? LabelStyle => GetLabelStyle(this, _publishedValueFallback);
 
@@ -44,6 +45,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Link image: If &lt;strong&gt;&amp;quot;Use link image&amp;quot;&lt;/strong&gt; is enabled, this image is used for the tabs &lt;em&gt;or&lt;/em&gt; cards of this page.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("linkImage")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::Umbraco.Cms.Core.Models.MediaWithCrops? LinkImage => GetLinkImage(this, _publishedValueFallback);
 
@@ -54,6 +56,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Short name: This is the short name for this page. This name might be used in the tabs of different pages and the card titles.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("linkLabel")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? LinkLabel => GetLinkLabel(this, _publishedValueFallback);
 
@@ -64,6 +67,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Show in navigation: Determines whether this page should be showin in the navigation menu or not.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("showInNavigation")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual bool ShowInNavigation => GetShowInNavigation(this, _publishedValueFallback);
 
@@ -74,6 +78,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Is link image: Enable this to use the link image in the cards or navigation. If disabled, the background/ fontawesome color is used instead.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("showLinkImage")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual bool ShowLinkImage => GetShowLinkImage(this, _publishedValueFallback);
 

@@ -71,6 +71,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Custom Box Title
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("customBoxTitle")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual string CustomBoxTitle => this.Value<string>(_publishedValueFallback, "customBoxTitle");
 
@@ -78,6 +79,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Text Box
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("textBox")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual IHtmlEncodedString TextBox => this.Value<IHtmlEncodedString>(_publishedValueFallback, "textBox");
 		#endregion

@@ -36,6 +36,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Background color: The background color next to the image. &lt;strong&gt;Only applicable when &amp;quot;image position&amp;quot; is set.&lt;/strong&gt; 
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("backgroundColor")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? BackgroundColor => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "backgroundColor");
 
@@ -43,6 +44,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Background image: The background image next to the content. &lt;strong&gt;Only applicable when &amp;quot;image position&amp;quot; is set.&lt;/strong&gt; 
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("backgroundImage")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::Umbraco.Cms.Core.Models.MediaWithCrops? BackgroundImage => global::Umbraco.Extensions.PublishedElementExtensions.Value<global::Umbraco.Cms.Core.Models.MediaWithCrops?>(this, _publishedValueFallback, "backgroundImage");
 
@@ -50,6 +52,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// CSS class: Enter a CSS class name that will be applied to this element
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("cssClass")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? CssClass => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "cssClass");
 
@@ -57,6 +60,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// CSS ID: Enter a CSS ID value, this value will be applied to this element&lt;br&gt;&lt;strong&gt;NOTE:&lt;/strong&gt; If you need the value of this in a link you must include the # sign&lt;br&gt;&amp;nbsp;
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("cssId")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? CssId => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "cssId");
 
@@ -64,6 +68,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Gradient: The gradient next to the image. &lt;strong&gt;Only applicable when &amp;quot;background image&amp;quot; is set.&lt;/strong&gt; 
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("gradient")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? Gradient => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "gradient");
 
@@ -71,6 +76,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Headline: Enter the heading for this section (optional)
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("headline")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? Headline => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "headline");
 
@@ -78,6 +84,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Hyperlink: Add a hyperlink, this will add (a link tag) around the heading and/ or tagline in the frontend
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("hyperlink")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::Umbraco.Cms.Core.Models.Link? Hyperlink => global::Umbraco.Extensions.PublishedElementExtensions.Value<global::Umbraco.Cms.Core.Models.Link?>(this, _publishedValueFallback, "hyperlink");
 
@@ -85,6 +92,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Link text: The text for the hyperlink
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("linkText")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? LinkText => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "linkText");
 
@@ -92,12 +100,14 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Pseudo image: If enabled, uses a pseudo image to reserve space for your image.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("pseudoImage")]
 		public virtual bool PseudoImage => global::Umbraco.Extensions.PublishedElementExtensions.Value<bool>(this, _publishedValueFallback, "pseudoImage");
 
 		///<summary>
 		/// Tagline: Enter the tagline that will appear above the heading (optional)
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("tagline")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? Tagline => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "tagline");
 	}

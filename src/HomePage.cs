@@ -43,6 +43,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Main navigation items (Content Picker): Select all pages that will be shown in the main navigation.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("mainNavigationSelector")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::System.Collections.Generic.IEnumerable<global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedContent>? MainNavigationSelector => global::Umbraco.Extensions.PublishedContentExtensions.Value<global::System.Collections.Generic.IEnumerable<global::Umbraco.Cms.Core.Models.PublishedContent.IPublishedContent>?>(this, _publishedValueFallback, "mainNavigationSelector");
 
@@ -50,6 +51,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Slider Images (Textarea): This is a test how to get a list of images for the image sliders. The ListItem-Text will be ignored. Presumed typeof ImageFocalPoint.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("sliderImages")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? SliderImages => global::Umbraco.Extensions.PublishedContentExtensions.Value<string?>(this, _publishedValueFallback, "sliderImages");
 
@@ -57,6 +59,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Slidert Test (Data List): Just a test
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("slidertTest")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::System.Collections.Generic.IEnumerable<global::Umbraco.Community.Contentment.DataEditors.DataListItem>? SlidertTest => global::Umbraco.Extensions.PublishedContentExtensions.Value<global::System.Collections.Generic.IEnumerable<global::Umbraco.Community.Contentment.DataEditors.DataListItem>?>(this, _publishedValueFallback, "slidertTest");
 	}

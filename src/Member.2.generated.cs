@@ -34,6 +34,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Password retrieval answer: The answer to the users question regarding password retrieval
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("umbracoMemberPasswordRetrievalAnswer")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual DateTime UmbracoMemberPasswordRetrievalAnswer => this.Value<DateTime>(_publishedValueFallback, "umbracoMemberPasswordRetrievalAnswer");
 
@@ -41,6 +42,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Password retrieval question: The question used by the user if they have forgotten their password
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("umbracoMemberPasswordRetrievalQuestion")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual DateTime UmbracoMemberPasswordRetrievalQuestion => this.Value<DateTime>(_publishedValueFallback, "umbracoMemberPasswordRetrievalQuestion");
 		#endregion

@@ -72,6 +72,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// OG Content Image (OpenGraph)
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("openGraphImage")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual IPublishedContent OpenGraphImage => GetOpenGraphImage(this, _publishedValueFallback);
 
@@ -83,6 +84,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// OG Content Title Text (OpenGraph)
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("openGraphTitle")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual string OpenGraphTitle => GetOpenGraphTitle(this, _publishedValueFallback);
 

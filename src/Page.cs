@@ -66,11 +66,13 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 
 		///<summary>Open Graph Image: The image for Open Graph.</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "8.9.27.54")]
+		[ImplementPropertyType("openGraphImage")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNull]
 		public virtual IPublishedContent OpenGraphImage => global::Umbraco.Cms.Web.Common.PublishedModels.OpenGraph.GetOpenGraphImage(this, _publishedValueFallback);
 
 		///<summary>Open Graph Title: The title for Open Graph.</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "8.9.27.54")]
+		[ImplementPropertyType("openGraphTitle")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNull]
 		public virtual string OpenGraphTitle => global::Umbraco.Cms.Web.Common.PublishedModels.OpenGraph.GetOpenGraphTitle(this, _publishedValueFallback);
 	}

@@ -73,6 +73,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Event ID string
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("eventIDString")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual string EventIdstring => this.Value<string>(_publishedValueFallback, "eventIDString");
 
@@ -80,6 +81,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Event List
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("eventList")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual BlockListModel EventList => this.Value<BlockListModel>(_publishedValueFallback, "eventList");
 
@@ -87,6 +89,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Rich Text Box
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
+		[ImplementPropertyType("richTextBox")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
 		public virtual string RichTextBox => this.Value<string>(_publishedValueFallback, "richTextBox");
 		#endregion

@@ -36,6 +36,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Headline: This is a headline made with a block grid...
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("headline")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual string? Headline => global::Umbraco.Extensions.PublishedElementExtensions.Value<string?>(this, _publishedValueFallback, "headline");
 	}

@@ -36,6 +36,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Image: Block Grid Demo Image
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("image")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::Umbraco.Cms.Core.Models.MediaWithCrops? Image => global::Umbraco.Extensions.PublishedElementExtensions.Value<global::Umbraco.Cms.Core.Models.MediaWithCrops?>(this, _publishedValueFallback, "image");
 	}

@@ -36,6 +36,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		/// Rich Text: Rich Text containing headline and paragraph.
 		///</summary>
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder", "16.2.3+0b60c2b")]
+		[global::Umbraco.Cms.Core.Models.PublishedContent.ImplementPropertyType("richText")]
 		[global::System.Diagnostics.CodeAnalysis.MaybeNullAttribute()]
 		public virtual global::Umbraco.Cms.Core.Strings.IHtmlEncodedString? RichText => global::Umbraco.Extensions.PublishedElementExtensions.Value<global::Umbraco.Cms.Core.Strings.IHtmlEncodedString?>(this, _publishedValueFallback, "richText");
 	}
