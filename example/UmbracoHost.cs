@@ -10,12 +10,11 @@ using Umbraco.Cms.Web.Common.PublishedModels;
 
 public static class UmbracoHost
 {
-    public static IPublishedModelFactory CreateModelFactory()
-    {
-        IEnumerable<Type> models = typeof(HomePage).Assembly.GetTypes()
-            .Where(t => typeof(PublishedElementModel).IsAssignableFrom(t) || typeof(PublishedContentModel).IsAssignableFrom(t));
-        return new PublishedModelFactory(models, new NoopPublishedValueFallback());
-    }
+    // The model classes of the models assembly, as Umbraco's type loader finds them.
+    public static IEnumerable<Type> ModelTypes => typeof(HomePage).Assembly.GetTypes()
+        .Where(t => typeof(PublishedElementModel).IsAssignableFrom(t) || typeof(PublishedContentModel).IsAssignableFrom(t));
+
+    public static IPublishedModelFactory CreateModelFactory() => new PublishedModelFactory(ModelTypes, new NoopPublishedValueFallback());
 
     // A value of null is a property that has no value.
     public static IPublishedContent Item(string alias, PublishedItemType itemType, params (string Alias, object? Value)[] values)

@@ -30,8 +30,7 @@ public class ModelJobsTests
     [Fact]
     public void The_factory_gives_each_model_for_content_of_its_alias()
     {
-        Type[] models = typeof(HomePage).Assembly.GetTypes()
-            .Where(t => t.IsSubclassOf(typeof(PublishedElementModel)) || t.IsSubclassOf(typeof(PublishedContentModel))).ToArray();
+        Type[] models = UmbracoHost.ModelTypes.ToArray();
 
         Assert.Equal(31, models.Length);
         foreach (Type model in models)

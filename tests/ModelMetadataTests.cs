@@ -13,9 +13,7 @@ public class ModelMetadataTests
     [Fact]
     public void Each_model_takes_its_content_type_from_the_cache_of_its_item_type_only()
     {
-        IEnumerable<Type> models = typeof(HomePage).Assembly.GetTypes()
-            .Where(t => t.IsSubclassOf(typeof(PublishedElementModel)) || t.IsSubclassOf(typeof(PublishedContentModel)));
-        foreach (Type model in models)
+        foreach (Type model in UmbracoHost.ModelTypes)
         {
             var alias = (string)model.GetField("ModelTypeAlias")!.GetValue(null)!;
             PublishedItemType itemType = model == typeof(Member) ? PublishedItemType.Member
