@@ -18,6 +18,10 @@ namespace Umbraco.Cms.Infrastructure.PublishedCache;
 
 public class PublishedContentTypeSnapshot : IPublishedSnapshotAccessor, IPublishedSnapshot
 {
+    private static readonly PropertyValueConverterCollection Converters = new(() => []);
+    private static readonly IPublishedModelFactory ModelFactory = new NoopPublishedModelFactory();
+    private static readonly IPublishedContentTypeFactory DataTypes = new LabelDataTypes();
+
     private readonly PublishedContentTypeCache _content = new(), _media = new(), _members = new();
 
     // Adds a content type, with a property type for each alias, to the cache of the item type.
@@ -30,9 +34,8 @@ public class PublishedContentTypeSnapshot : IPublishedSnapshotAccessor, IPublish
             PublishedItemType.Member => _members,
             _ => throw new ArgumentOutOfRangeException(nameof(itemType), itemType, "No published cache holds content types of this item type."),
         };
-        var converters = new PropertyValueConverterCollection(() => []);
         var contentType = new PublishedContentType(Guid.NewGuid(), 0, alias, itemType, [],
-            propertyAliases.Select(a => new PublishedPropertyType(a, 0, true, ContentVariation.Nothing, converters, new NoopPublishedModelFactory(), new LabelDataTypes())),
+            propertyAliases.Select(a => new PublishedPropertyType(a, 0, true, ContentVariation.Nothing, Converters, ModelFactory, DataTypes)),
             ContentVariation.Nothing, false);
         cache.ContentTypes[alias] = contentType;
         return contentType;
