@@ -36,7 +36,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
 		[ImplementPropertyType("umbracoMemberPasswordRetrievalAnswer")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
-		public virtual DateTime UmbracoMemberPasswordRetrievalAnswer => this.Value<DateTime>(_publishedValueFallback, "umbracoMemberPasswordRetrievalAnswer");
+		public virtual string UmbracoMemberPasswordRetrievalAnswer => this.Value<string>(_publishedValueFallback, "umbracoMemberPasswordRetrievalAnswer");
 
 		///<summary>
 		/// Password retrieval question: The question used by the user if they have forgotten their password
@@ -44,7 +44,7 @@ namespace Umbraco.Cms.Web.Common.PublishedModels
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Umbraco.ModelsBuilder.Embedded", "15.4.2+d9ed3bc")]
 		[ImplementPropertyType("umbracoMemberPasswordRetrievalQuestion")]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Using the alias as the property name.")]
-		public virtual DateTime UmbracoMemberPasswordRetrievalQuestion => this.Value<DateTime>(_publishedValueFallback, "umbracoMemberPasswordRetrievalQuestion");
+		public virtual string UmbracoMemberPasswordRetrievalQuestion => this.Value<string>(_publishedValueFallback, "umbracoMemberPasswordRetrievalQuestion");
 		#endregion
 	}
 }

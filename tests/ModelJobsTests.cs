@@ -188,8 +188,8 @@ public class ModelJobsTests
     public void Members_read_their_values()
     {
         var member = Model<Member>(Member.ModelTypeAlias, PublishedItemType.Member, ("umbracoMemberComments", "Board member"),
-            ("umbracoMemberPasswordRetrievalAnswer", Noon), ("umbracoMemberPasswordRetrievalQuestion", Noon.AddDays(-1)));
-        Assert.Equal(("Board member", Noon, Noon.AddDays(-1)),
+            ("umbracoMemberPasswordRetrievalAnswer", "Harbour Street"), ("umbracoMemberPasswordRetrievalQuestion", "First street you lived on?"));
+        Assert.Equal(("Board member", "Harbour Street", "First street you lived on?"),
             (member.UmbracoMemberComments, member.UmbracoMemberPasswordRetrievalAnswer, member.UmbracoMemberPasswordRetrievalQuestion));
     }
 
